@@ -110,11 +110,12 @@ namespace EDeklaracje.Communication
             }
 
             Message receiveMessage = service.SendDocument(message);
+            MessageBuffer receiveBuffer = receiveMessage.CreateBufferedCopy(int.MaxValue);
 
             GateService.OpInfo = "Get body of response";
-            SendDocumentResponse Result = receiveMessage.GetBody<SendDocumentResponse>();
+            SendDocumentResponse Result = receiveBuffer.CreateMessage().GetBody<SendDocumentResponse>();
             GateService.OpInfo = "Response contents";
-            ResponseB64 = Convert.ToBase64String(Encoding.UTF8.GetBytes(receiveMessage.ToString()));
+            ResponseB64 = Convert.ToBase64String(Encoding.UTF8.GetBytes(receiveBuffer.CreateMessage().ToString()));
 
             GateService.OpInfo = "Done";
             return Result;
@@ -142,11 +143,12 @@ namespace EDeklaracje.Communication
             var service = _proxy.CreateChannel();
 
             Message receiveMessage = service.SendUnsignDocument(message);
+            MessageBuffer receiveBuffer = receiveMessage.CreateBufferedCopy(int.MaxValue);
 
 
-            SendUnsignDocumentResponse Result = receiveMessage.GetBody<SendUnsignDocumentResponse>();
+            SendUnsignDocumentResponse Result = receiveBuffer.CreateMessage().GetBody<SendUnsignDocumentResponse>();
 
-            ResponseB64 = Convert.ToBase64String(Encoding.UTF8.GetBytes(receiveMessage.ToString()));
+            ResponseB64 = Convert.ToBase64String(Encoding.UTF8.GetBytes(receiveBuffer.CreateMessage().ToString()));
             return Result;
         }
 
@@ -194,60 +196,6 @@ namespace EDeklaracje.Communication
             {
             };
         }
-    }
-    #endregion
-
-    #region Service Contract
-
-    /// <summary>
-    /// Interface for MoF service - signed document
-    /// </summary>   
-    [ServiceContract(SessionMode = SessionMode.Required, CallbackContract = typeof(IGateServiceProxy), Name = "gateServiceAsync", Namespace = "https://bramka.e-deklaracje.mf.gov.pl/xsd")]
-    internal interface IGateServiceProxy
-    {
-        [OperationContract(Action = "urn:sendDocument", ReplyAction = "*", Name = "sendDocument")]
-        [XmlSerializerFormat(Style = OperationFormatStyle.Document, SupportFaults = true)]
-        Message SendDocument(Message request);
-
-        [OperationContract(Action = "urn:sendUnsignDocument", ReplyAction = "*", Name = "sendUnsignDocument")]
-        [XmlSerializerFormat(Style = OperationFormatStyle.Document, SupportFaults = true)]
-        Message SendUnsignDocument(Message request);
-
-        [OperationContract(Action = "urn:requestUPO", ReplyAction = "*", Name = "requestUpo")]
-        [XmlSerializerFormat(Style = OperationFormatStyle.Document, SupportFaults = true)]
-        Message RequestUpo(Message request);
-    }
-
-    /// <summary>
-    /// interface for service - signed document
-    /// </summary>
-    [ServiceContract(SessionMode = SessionMode.Required, Name = "gateService", Namespace = "https://bramka.e-deklaracje.mf.gov.pl/xsd")]
-    internal interface IGateService
-    {
-        /// <summary>
-        /// wrap of communication with wcf webservice of MoF
-        /// </summary>
-        /// <param name="sendDocument">Document to send</param>
-        /// <returns>response of service</returns>
-        [OperationContract(Action = "urn:sendDocument", ReplyAction = "*")]
-        SendDocumentResponse SendDocument(SendDocument sendDocument, out string ResponseB64);
-
-
-        /// <summary>
-        /// wrap of communication with wcf webservice of MoF
-        /// </summary>
-        /// <param name="sendUnsignDocument">Document to send</param>
-        /// <returns>response of service</returns>
-        [OperationContract(Action = "urn:sendUnsignDocument", ReplyAction = "*")]
-        SendUnsignDocumentResponse SendUnsignDocument(SendUnsignDocument sendUnsignDocument, out string ResponseB64);
-
-        /// <summary>
-        /// wrap of communication with wcf webservice of MoF
-        /// </summary>
-        /// <param name="requestUpo">request with reference number</param>
-        /// <returns>response of service</returns>
-        [OperationContract(Action = "urn:requestUPO", ReplyAction = "*")]
-        RequestUpoResponse RequestUpo(RequestUpo requestUpo);
     }
     #endregion
 

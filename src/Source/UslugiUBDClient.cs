@@ -142,62 +142,6 @@ namespace EDeklaracje.Communication
     }
     #endregion
 
-    #region Service Contract
-
-    /// <summary>
-    /// Interface for MoF service 
-    /// </summary>   
-    [ServiceContract(SessionMode = SessionMode.Required, CallbackContract = typeof(IUslugiUBDProxy), Name = "uslugiUBDAsync", Namespace = "https://www.mf.gov.pl/schematy/DI/UslugiUBD/2013/11/05")]
-    internal interface IUslugiUBDProxy
-    {
-        [OperationContract(Action = "urn:WyslijDokumentPytanie", ReplyAction = "*", Name = "WyslijDokumentPytanie")]
-        [XmlSerializerFormat(Style = OperationFormatStyle.Document, SupportFaults = true)]
-        Message WyslijDokumentPytanie(Message request);
-
-
-        [OperationContract(Action = "urn:WyslijNiepodpisanyDokument", ReplyAction = "*", Name = "WyslijNiepodpisanyDokumentPytanie")]
-        [XmlSerializerFormat(Style = OperationFormatStyle.Document, SupportFaults = true)]
-        Message WyslijNiepodpisanyDokumentPytanie(Message request);
-
-        [OperationContract(Action = "urn:PobierzUpo", ReplyAction = "*", Name = "PobierzUpoPytanie")]
-        [XmlSerializerFormat(Style = OperationFormatStyle.Document, SupportFaults = true)]
-        Message PobierzUpoPytanie(Message request);
-    }
-
-    /// <summary>
-    /// interface for service 
-    /// </summary>
-    [ServiceContract(SessionMode = SessionMode.Required, Name = "uslugiUBD", Namespace = "https://www.mf.gov.pl/schematy/DI/UslugiUBD/2013/11/05")]
-    internal interface IUslugiUBD
-    {
-        /// <summary>
-        /// wrap of communication with wcf webservice of MoF
-        /// </summary>
-        /// <param name="wyslijDokumentPytanie">Document to send</param>
-        /// <returns>response of service</returns>
-        [OperationContract(Action = "urn:WyslijDokumentPytanie", ReplyAction = "*")]
-        WyslijDokumentOdpowiedz WyslijDokumentPytanie(WyslijDokumentPytanie wyslijDokumentPytanie);
-
-
-
-        /// <summary>
-        /// wrap of communication with wcf webservice of MoF
-        /// </summary>
-        /// <param name="wyslijNiepodpisanyDokumentPytanie">Document to send</param>
-        /// <returns>response of service</returns>
-        [OperationContract(Action = "urn:WyslijNiepodpisanyDokument", ReplyAction = "*")]
-        WyslijNiepodpisanyDokumentOdpowiedz WyslijNiepodpisanyDokumentPytanie(WyslijNiepodpisanyDokumentPytanie wyslijNiepodpisanyDokumentPytanie);
-
-        /// <summary>
-        /// wrap of communication with wcf webservice of MoF
-        /// </summary>
-        /// <param name="pobierzUpoPytanie">request with reference number</param>
-        /// <returns>response of service</returns>
-        [OperationContract(Action = "urn:PobierzUpo", ReplyAction = "*")]
-        PobierzUpoOdpowiedz PobierzUpoPytanie(PobierzUpoPytanie pobierzUpoPytanie);
-  }
-    #endregion
-
     #region Messages Contract
 
 
