@@ -1,11 +1,20 @@
 namespace EDeklaracje.Communication.Tests
 {
+    using System;
     using System.IO;
+    using System.Text;
     using System.Xml;
     using Xunit;
 
+    [Collection("MofGateway")]
     public class GateServiceTests
     {
+        public const string GateAddress = "https://test-bramka.e-deklaracje.mf.gov.pl/uslugi/dokumenty";
+        public const string UbdAddress = "https://test-ubd.mf.gov.pl/uslugi/dokumenty";
+
+        // base64 of <Deklaracja/>
+        public const string Declaration = "PERla2xhcmFjamEvPg==";
+
         // run one in-file through GateService.ProcessXML and read the result element
         private static XmlElement Process(string inXml)
         {
@@ -16,6 +25,59 @@ namespace EDeklaracje.Communication.Tests
             var doc = new XmlDocument();
             doc.Load(outFile);
             return doc.DocumentElement;
+        }
+
+        // send the declaration with a command; the stand-in accepts it under a new reference number
+        private static XmlElement Send(string command, string address)
+        {
+            XmlElement result = Process("<gateService command=\"" + command + "\" address=\"" + address + "\">" + Declaration + "</gateService>");
+            Assert.Equal("success", result.GetAttribute("cmdstatus"));
+            Assert.Matches("^[0-9a-fA-F]{32}$", result.GetAttribute("refId"));
+            Assert.Equal("301", result.GetAttribute("status"));
+            return result;
+        }
+
+        // ask for the UPO of an accepted document
+        private static void RequestUpo(string command, string address, string refId)
+        {
+            XmlElement result = Process("<gateService command=\"" + command + "\" address=\"" + address + "\" refId=\"" + refId + "\"/>");
+            Assert.Equal("success", result.GetAttribute("cmdstatus"));
+            Assert.Equal("200", result.GetAttribute("status"));
+            Assert.Contains(refId, result["upo"].InnerText);
+        }
+
+        private static string Decode(string base64)
+        {
+            return Encoding.UTF8.GetString(Convert.FromBase64String(base64));
+        }
+
+        [Fact]
+        public void SendDocumentThenRequestUpo()
+        {
+            XmlElement sent = Send("SendDocument", GateAddress);
+            string refId = sent.GetAttribute("refId");
+            Assert.Contains("<refId>" + refId + "</refId>", Decode(sent.GetAttribute("responseB64")));
+            RequestUpo("RequestUpo", GateAddress, refId);
+        }
+
+        [Fact]
+        public void SendUnsignDocument()
+        {
+            XmlElement sent = Send("SendUnsignDocument", GateAddress);
+            Assert.Contains("sendUnsignDocumentResponse", Decode(sent.GetAttribute("responseB64")));
+        }
+
+        [Fact]
+        public void WyslijDokumentThenPobierzUpo()
+        {
+            XmlElement sent = Send("WyslijDokumentPytanie", UbdAddress);
+            RequestUpo("PobierzUpoPytanie", UbdAddress, sent.GetAttribute("refId"));
+        }
+
+        [Fact]
+        public void WyslijNiepodpisanyDokument()
+        {
+            Send("WyslijNiepodpisanyDokumentPytanie", UbdAddress);
         }
 
         [Fact]
@@ -30,11 +92,11 @@ namespace EDeklaracje.Communication.Tests
             Assert.Equal("failed", doc.DocumentElement.GetAttribute("cmdstatus"));
             Assert.Equal("xml file parse error - couldn't load: " + badFile, doc.DocumentElement.GetAttribute("error"));
 
-            XmlElement unknown = Process("<gateService command=\"SendPigeon\" address=\"https://test-bramka.e-deklaracje.mf.gov.pl\"/>");
+            XmlElement unknown = Process("<gateService command=\"SendPigeon\" address=\"" + GateAddress + "\"/>");
             Assert.Equal("failed", unknown.GetAttribute("cmdstatus"));
             Assert.Equal("couldn't recognise command: SendPigeon", unknown.GetAttribute("error"));
 
-            XmlElement noAddress = Process("<gateService command=\"SendDocument\">PGEvPg==</gateService>");
+            XmlElement noAddress = Process("<gateService command=\"SendDocument\">" + Declaration + "</gateService>");
             Assert.Equal("failed", noAddress.GetAttribute("cmdstatus"));
             Assert.Contains("url", noAddress.GetAttribute("error"));
         }
