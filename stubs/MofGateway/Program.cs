@@ -129,14 +129,14 @@ namespace MofGateway
             string ns = operation == null ? "" : operation.NamespaceURI;
             if (ns == GateNs && (name == "sendDocument" || name == "sendUnsignDocument"))
             {
-                string refId = Receive(name, Child(operation, "document"));
-                Document document = Documents[refId];
+                string refId;
+                Document document = Receive(name, Child(operation, "document"), out refId);
                 return Reply(GateNs, name + "Response", "refId", refId, "status", document.Status.ToString(), "statusOpis", document.Opis);
             }
             if (ns == UbdRequestNs && (name == "WyslijDokumentPytanie" || name == "WyslijNiepodpisanyDokumentPytanie"))
             {
-                string refId = Receive(name, Child(operation, "document"));
-                Document document = Documents[refId];
+                string refId;
+                Document document = Receive(name, Child(operation, "document"), out refId);
                 return Reply(UbdReplyNs, name.Replace("Pytanie", "Odpowiedz"), "NumerReferencyjny", refId, "Status", document.Status.ToString(), "StatusOpis", document.Opis);
             }
             if (ns == GateNs && name == "requestUPO")
@@ -165,9 +165,9 @@ namespace MofGateway
         }
 
         // keep a new document under a new reference number: accepted when it is base64 of well-formed XML
-        static string Receive(string operation, string text)
+        static Document Receive(string operation, string text, out string refId)
         {
-            string refId = Guid.NewGuid().ToString("N");
+            refId = Guid.NewGuid().ToString("N");
             var document = new Document { Status = 408, Opis = RejectedOpis };
             try
             {
@@ -195,7 +195,7 @@ namespace MofGateway
             lock (Documents)
                 Documents[refId] = document;
             Console.WriteLine(operation + " " + refId + " " + document.Status);
-            return refId;
+            return document;
         }
 
         // the answer to a UPO request: the UPO of an accepted document, the status of a rejected one, or no document
