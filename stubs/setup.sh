@@ -4,7 +4,7 @@
 set -euo pipefail
 cd "$(dirname "$0")"
 
-hosts="127.0.0.1 bramka.e-deklaracje.mf.gov.pl test-ubd.mf.gov.pl"
+hosts="127.0.0.1 test-bramka.e-deklaracje.mf.gov.pl test-bramka.edeklaracje.gov.pl test-ubd.mf.gov.pl"
 grep -qxF "$hosts" /etc/hosts || echo "$hosts" >> /etc/hosts
 
 if [ ! -f MofGateway/gateway.pfx ]; then

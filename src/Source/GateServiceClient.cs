@@ -95,7 +95,7 @@ namespace EDeklaracje.Communication
             var message = Message.CreateMessage(MessageVersion.Soap12WSAddressing10, "urn:sendDocument", new XmlNodeReader(doc));
 
             GateService.OpInfo = "Header.To";
-            message.Headers.To = new Uri("https://bramka.e-deklaracje.mf.gov.pl");
+            message.Headers.To = _proxy.Endpoint.Address.Uri;
             GateService.OpInfo = "Header.MessageId";
             message.Headers.MessageId = new UniqueId("urn:uuid:xxxxxxx");
             GateService.OpInfo = "Header.ReplyTo";
@@ -137,7 +137,7 @@ namespace EDeklaracje.Communication
             node.InnerText = sendUnsignDocument.Document;
             docNode.AppendChild(node);
             var message = Message.CreateMessage(MessageVersion.Soap12WSAddressing10, "urn:sendUnsignDocument", new XmlNodeReader(doc));
-            message.Headers.To = new Uri("https://bramka.e-deklaracje.mf.gov.pl");
+            message.Headers.To = _proxy.Endpoint.Address.Uri;
             message.Headers.MessageId = new UniqueId("urn:uuid:xxxxxxx");
             message.Headers.ReplyTo = null;
             var service = _proxy.CreateChannel();
@@ -168,7 +168,7 @@ namespace EDeklaracje.Communication
             node.InnerText = requestUpo.RefId;
             docNode.AppendChild(node);
             var message = Message.CreateMessage(MessageVersion.Soap12WSAddressing10, "urn:requestUPO", new XmlNodeReader(doc));
-            message.Headers.To = new Uri("https://bramka.e-deklaracje.mf.gov.pl");
+            message.Headers.To = _proxy.Endpoint.Address.Uri;
             message.Headers.MessageId = new UniqueId("urn:uuid:xxxxxxx");
             message.Headers.ReplyTo = null;
 

@@ -22,7 +22,11 @@ namespace EDeklaracje.Communication
         /// <param name="url">link to webservice</param>
         public UslugiUBDClient(string url)
         {
-            ExtUtils.SslBehavior.AcceptInvalidSsl();  // unsecure, invalid
+            // for test certificate is invalid
+            if (url.Contains("test"))
+            {
+                ExtUtils.SslBehavior.AcceptInvalidSsl();  // unsecure, invalid
+            }
 
             // Create a binding (what it is and how to communicate)
             var uriBinding = new WSHttpBinding(SecurityMode.Transport);
@@ -56,7 +60,7 @@ namespace EDeklaracje.Communication
 
             var message = Message.CreateMessage(MessageVersion.Soap12WSAddressing10, "urn:WyslijDokument", new XmlNodeReader(doc));
 
-            message.Headers.To = new Uri("https://test-ubd.mf.gov.pl/uslugi/dokumenty");
+            message.Headers.To = _proxy.Endpoint.Address.Uri;
             message.Headers.MessageId = new UniqueId("urn:uuid:xxxxxxx");
             message.Headers.ReplyTo = null;
 
@@ -85,7 +89,7 @@ namespace EDeklaracje.Communication
             node.InnerText = wyslijNiepodpisanyDokumentPytanie.Dokument;
             docNode.AppendChild(node);
             var message = Message.CreateMessage(MessageVersion.Soap12WSAddressing10, "urn:WyslijNiepodpisanyDokument", new XmlNodeReader(doc));
-            message.Headers.To = new Uri("https://test-ubd.mf.gov.pl/uslugi/dokumenty");
+            message.Headers.To = _proxy.Endpoint.Address.Uri;
             message.Headers.MessageId = new UniqueId("urn:uuid:xxxxxxx");
             message.Headers.ReplyTo = null;
             var service = _proxy.CreateChannel();
@@ -112,7 +116,7 @@ namespace EDeklaracje.Communication
             node.InnerText = pobierzUpoPytanie.RefId;
             docNode.AppendChild(node);
             var message = Message.CreateMessage(MessageVersion.Soap12WSAddressing10, "urn:PobierzUpo", new XmlNodeReader(doc));
-            message.Headers.To = new Uri("https://test-ubd.mf.gov.pl/uslugi/dokumenty");
+            message.Headers.To = _proxy.Endpoint.Address.Uri;
             message.Headers.MessageId = new UniqueId("urn:uuid:xxxxxxx");
             message.Headers.ReplyTo = null;
             var service = _proxy.CreateChannel();

@@ -2,6 +2,7 @@ namespace EDeklaracje.Communication.Tests
 {
     using System;
     using System.IO;
+    using System.Net;
     using System.Text;
     using System.Xml;
     using Xunit;
@@ -58,6 +59,10 @@ namespace EDeklaracje.Communication.Tests
             string refId = sent.GetAttribute("refId");
             Assert.Contains("<refId>" + refId + "</refId>", Decode(sent.GetAttribute("responseB64")));
             RequestUpo("RequestUpo", GateAddress, refId);
+
+            // the call goes to the in-file's address, and no server answers on its port
+            XmlElement unanswered = Process("<gateService command=\"SendDocument\" address=\"https://test-bramka.e-deklaracje.mf.gov.pl:1/uslugi/dokumenty\">" + Declaration + "</gateService>");
+            Assert.Equal("failed", unanswered.GetAttribute("cmdstatus"));
         }
 
         [Fact]
@@ -72,6 +77,15 @@ namespace EDeklaracje.Communication.Tests
         {
             XmlElement sent = Send("WyslijDokumentPytanie", UbdAddress);
             RequestUpo("PobierzUpoPytanie", UbdAddress, sent.GetAttribute("refId"));
+
+            XmlElement unanswered = Process("<gateService command=\"WyslijDokumentPytanie\" address=\"https://test-ubd.mf.gov.pl:1/uslugi/dokumenty\">" + Declaration + "</gateService>");
+            Assert.Equal("failed", unanswered.GetAttribute("cmdstatus"));
+
+            // a service whose address has no "test" must show a valid certificate, which the stand-in's self-signed one isn't
+            ServicePointManager.ServerCertificateValidationCallback = null;
+            XmlElement untrusted = Process("<gateService command=\"WyslijDokumentPytanie\" address=\"https://localhost/uslugi/dokumenty\">" + Declaration + "</gateService>");
+            Assert.Equal("failed", untrusted.GetAttribute("cmdstatus"));
+            Assert.Contains("TrustFailure", untrusted.GetAttribute("error"));
         }
 
         [Fact]

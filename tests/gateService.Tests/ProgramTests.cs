@@ -93,7 +93,7 @@ namespace EDeklaracje.Communication.Tests
             }
 
             Assert.Equal("success", CmdStatus(folder, "out.xml"));
-            Assert.Contains("CONNECT bramka.e-deklaracje.mf.gov.pl:443", File.ReadAllText(log));
+            Assert.Contains("CONNECT test-bramka.e-deklaracje.mf.gov.pl:443", File.ReadAllText(log));
         }
 
         [Fact]
