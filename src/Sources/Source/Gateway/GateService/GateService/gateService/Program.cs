@@ -18,7 +18,7 @@ namespace EDeklaracje.Communication
             string inFile = "";
             string outFile = "";
             int argPosition = 0;
-            bool diagMode = false;
+            bool useLocalDir = false;
             bool doDiag = false;
             if (args.Length >= 1)
             {
@@ -57,7 +57,7 @@ namespace EDeklaracje.Communication
 
             if (inFile == "" || outFile == "")
             {
-                diagMode = true;
+                useLocalDir = true;
                 diagnostic = true;
                 doDiag = true;
 
@@ -76,8 +76,8 @@ namespace EDeklaracje.Communication
                 doc.Save(inFile);
             }
 
-            diagMode = !System.IO.Directory.Exists("raporty");
-            Log.Prepare(diagnostic, (diagMode ? "" : "raporty\\") + "gateService.log");
+            useLocalDir = !System.IO.Directory.Exists("raporty");
+            Log.Prepare(diagnostic, (useLocalDir ? "" : "raporty\\") + "gateService.log");
             Log.Add("v4.5");
             ExtUtils.Extensions.Log();
             Log.Add("In: " + inFile);
@@ -85,7 +85,7 @@ namespace EDeklaracje.Communication
             WebRequestUtils.ReadyServicePoint();
 
             GateService processor = new GateService();
-            bool retValue = processor.ProcessXML(inFile, outFile, diagMode);
+            bool retValue = processor.ProcessXML(inFile, outFile, useLocalDir);
 
             if (doDiag)
             {
@@ -110,7 +110,7 @@ namespace EDeklaracje.Communication
                 }
 
                 processor = new GateService();
-                bool retValStatus = processor.ProcessXML(inFile, outFile, diagMode);
+                bool retValStatus = processor.ProcessXML(inFile, outFile, useLocalDir);
 
                 Log.Add("done diagnostic mode");
                 MessageBox.Show("Diagnostyka wysyłki e-deklaracji.\n\n"
